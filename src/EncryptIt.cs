@@ -130,7 +130,7 @@ namespace Swiss
         {
             CheckSAltAndKeys();
             //Revert to the original value, the crypt key remains intact
-            Char c = (Char)((byte)ch ^ (salt >> 8)); //Revert the original value XOR
+            Char c = (Char)(byte)((byte)ch ^ (salt >> 8)); //Revert the original value XOR, keeping the low byte as EncryptChar does
             salt = (((byte)ch + salt) * SandKs.C1 + SandKs.C2) % 65536; //Continue the salt
             return c;
         }

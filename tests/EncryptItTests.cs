@@ -9,6 +9,8 @@ namespace Swiss
         [Theory]
         [InlineData(12345, 52845, 22719, "Hello, World")]
         [InlineData(12345, 52845, 22719, "")]
+        //A start key above 65535 puts bits above the low byte into the salt's upper bits
+        [InlineData(123456, 52845, 22719, "Hello, World")]
         public void DecryptGivesBackWhatEncryptMade(int CryptKey, int C1, int C2, string aValue)
         {
             using (EncryptIt FromInts = new EncryptIt(CryptKey, C1, C2))
