@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Text;
+using System.Text.Unicode;
 
 namespace Swiss
 {
@@ -103,9 +105,9 @@ namespace Swiss
             string cryptValues = "";
             // The salt starts with the key, it will be changed after each character was encrypted
             Int64 curSalt = aKey;
-            foreach (char c in aValue)
+            foreach (byte c in Encoding.UTF8.GetBytes(aValue))
             {
-                //it assures all the characters are byte size 
+                //UTF-8 gives every character as bytes, so characters above 255 keep their upper bits
                 cryptValues += EncryptChar((byte)c, ref curSalt);
             }
             return cryptValues;
@@ -154,7 +156,9 @@ namespace Swiss
             {
                 decrypted += DecryptChar(charByte, ref curSalt);
             }
-            return decrypted;
+            //Encrypt gives the text as UTF-8 bytes; hex that is not UTF-8 was made one byte a character and reads as it was
+            byte[] plainBytes = Encoding.Latin1.GetBytes(decrypted);
+            return Utf8.IsValid(plainBytes) ? Encoding.UTF8.GetString(plainBytes) : decrypted;
         }
         #region IDisposable Members
         public void Dispose()

@@ -11,6 +11,8 @@ namespace Swiss
         [InlineData(12345, 52845, 22719, "")]
         //A start key above 65535 puts bits above the low byte into the salt's upper bits
         [InlineData(123456, 52845, 22719, "Hello, World")]
+        //Characters above 255 need more than one byte
+        [InlineData(12345, 52845, 22719, "5 € für 日本")]
         public void DecryptGivesBackWhatEncryptMade(int CryptKey, int C1, int C2, string aValue)
         {
             using (EncryptIt FromInts = new EncryptIt(CryptKey, C1, C2))
@@ -28,6 +30,8 @@ namespace Swiss
             using (EncryptIt Crypt = new EncryptIt(4660, 52845, 22719))
             {
                 Assert.Equal("539C", Crypt.Encrypt("AB"));
+                //Hex made one byte a character, as before UTF-8, still reads back
+                Assert.Equal("café", Crypt.Decrypt("716E082E"));
             }
         }
 
