@@ -61,10 +61,10 @@ namespace Swiss
             SandKs.C2 = C2;
         }
         /// <summary>
-        /// This method creates asserts in case the C1 and C2 and the CripyKey was not set by the Developer
+        /// This method creates asserts in case the C1 and C2 and the CryptKey was not set by the Developer
         /// in case it was not set then a message will appear to the developer in order to avoid leaving values to be zero.
         /// </summary>
-        internal void CheckSAltAndKeys()
+        internal void CheckSaltAndKeys()
         {
             Debug.Assert(SandKs.CryptKey != 0, "CryptKey cannot be zero, please change this default value!");
             Debug.Assert(SandKs.C1 != 0, "C1 cannot be zero, please change this default value!");
@@ -78,7 +78,7 @@ namespace Swiss
         /// <returns>string of hexadecimal values</returns>
         private string EncryptChar(byte ch, ref Int64 salt)
         {
-            CheckSAltAndKeys();
+            CheckSaltAndKeys();
             //XOR the character with the upper bits of the salt
             Byte c = (byte)((byte)ch ^ (salt >> 8));
             salt = (((byte)c + salt) * SandKs.C1 + SandKs.C2) % 65536;
@@ -130,7 +130,7 @@ namespace Swiss
         /// <returns>plain text value, not encrypted</returns>
         private char DecryptChar(byte ch, ref Int64 salt)
         {
-            CheckSAltAndKeys();
+            CheckSaltAndKeys();
             //Revert to the original value, the crypt key remains intact
             Char c = (Char)(byte)((byte)ch ^ (salt >> 8)); //Revert the original value XOR, keeping the low byte as EncryptChar does
             salt = (((byte)ch + salt) * SandKs.C1 + SandKs.C2) % 65536; //Continue the salt
