@@ -80,8 +80,8 @@ namespace Swiss
         {
             CheckSaltAndKeys();
             //XOR the character with the upper bits of the salt
-            Byte c = (byte)((byte)ch ^ (salt >> 8));
-            salt = (((byte)c + salt) * SandKs.C1 + SandKs.C2) % 65536;
+            Byte c = (byte)(ch ^ (salt >> 8));
+            salt = ((c + salt) * SandKs.C1 + SandKs.C2) % 65536;
             return c.ToString("X2");
         }
         /// <summary>
@@ -108,7 +108,7 @@ namespace Swiss
             foreach (byte c in Encoding.UTF8.GetBytes(aValue))
             {
                 //UTF-8 gives every character as bytes, so characters above 255 keep their upper bits
-                cryptValues += EncryptChar((byte)c, ref curSalt);
+                cryptValues += EncryptChar(c, ref curSalt);
             }
             return cryptValues;
         }
@@ -132,8 +132,8 @@ namespace Swiss
         {
             CheckSaltAndKeys();
             //Revert to the original value, the crypt key remains intact
-            Char c = (Char)(byte)((byte)ch ^ (salt >> 8)); //Revert the original value XOR, keeping the low byte as EncryptChar does
-            salt = (((byte)ch + salt) * SandKs.C1 + SandKs.C2) % 65536; //Continue the salt
+            Char c = (Char)(byte)(ch ^ (salt >> 8)); //Revert the original value XOR, keeping the low byte as EncryptChar does
+            salt = ((ch + salt) * SandKs.C1 + SandKs.C2) % 65536; //Continue the salt
             return c;
         }
         /// <summary>
