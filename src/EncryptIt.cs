@@ -91,8 +91,7 @@ namespace Swiss
         /// <returns>string of hexadecimal values</returns>
         public string Encrypt(string aValue)
         {
-            string Encripted = Encrypt(aValue, SandKs.CryptKey);
-            return Encripted;
+            return Encrypt(aValue, SandKs.CryptKey);
         }
         /// <summary>
         /// Encrypt method, it expects a CryptKey
@@ -119,8 +118,7 @@ namespace Swiss
         /// <returns>plain text string, depends on the aKey</returns>
         public string Decrypt(string aValue)
         {
-            string plainText = Decrypt(aValue, SandKs.CryptKey);
-            return plainText;
+            return Decrypt(aValue, SandKs.CryptKey);
         }
         /// <summary>
         /// It decrypt the characters one by one going thru the salt
