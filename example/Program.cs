@@ -20,8 +20,8 @@ namespace Swiss
             {
                 foreach (string aValue in args.Skip(3))
                 {
-                    string Encripted = Crypt.Encrypt(aValue);
-                    Console.WriteLine(Encripted + "\t" + Crypt.Decrypt(Encripted));
+                    string encrypted = Crypt.Encrypt(aValue);
+                    Console.WriteLine(encrypted + "\t" + Crypt.Decrypt(encrypted));
                 }
             }
             return 0;
